@@ -1,0 +1,4 @@
+using Xunit;
+
+// The tests share WinForms, the program's singletons and the stub server's port.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
