@@ -15,7 +15,7 @@ namespace AutoUpdate
         [STAThread]
         static void Main()
         {
-            string appPath = AppDomain.CurrentDomain.BaseDirectory;
+            string appPath = Application.StartupPath;
             string localListFile = Path.Combine(appPath, "UpdateList.xml");
             try
             {
