@@ -23,7 +23,6 @@ namespace DrateVel.notifyIcon
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(PrivovexLogin));
             notifyIcon1.Icon = (Icon)resources.GetObject("$this.Icon");
-            notifyIcon1.Text = "示例云管理系统";
             notifyIcon1.Visible = true;
         }
     }
