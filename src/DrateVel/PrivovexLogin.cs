@@ -302,6 +302,7 @@ namespace DrateVel
                         }
                         catch
                         {
+                            this.Visible = true;//系统页面未能打开,登录页重新显示
                             MessageBox.Show("服务器异常,稍后重试001", "系统异常", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
