@@ -45,7 +45,7 @@ namespace AutoUpdate
     public string IniReadvalue(string Section, string Key)
     {
         StringBuilder temp = new StringBuilder(255);
-        int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
+        GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
         return temp.ToString();
     }
 

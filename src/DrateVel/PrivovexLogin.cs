@@ -178,7 +178,7 @@ namespace DrateVel
 
         private void txtPassword_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar.ToString() == "\r")
+            if (e.KeyChar == '\r')
             {
                 winLogin();
             }
@@ -368,7 +368,7 @@ namespace DrateVel
                         f2 = new StreamReader(fileUrl);
                         while (!f2.EndOfStream)
                         {
-                            uid = f2.ReadLine().ToString().Trim();
+                            uid = f2.ReadLine().Trim();
                         }
                         f2.Close();
                     }
@@ -396,7 +396,7 @@ namespace DrateVel
                         f2 = new StreamReader(fileUrl);
                         while (!f2.EndOfStream)
                         {
-                            randcode = f2.ReadLine().ToString().Trim();
+                            randcode = f2.ReadLine().Trim();
                         }
                         f2.Close();
                     }
@@ -424,7 +424,7 @@ namespace DrateVel
                         f2 = new StreamReader(fileUrl);
                         while (!f2.EndOfStream)
                         {
-                            randcode = f2.ReadLine().ToString().Trim();
+                            randcode = f2.ReadLine().Trim();
                         }
                         f2.Close();
                     }
@@ -543,14 +543,14 @@ namespace DrateVel
                     else
                     {
                         MessageBox.Show("Error:TK003 \r 获取ukey相关信息失败,请重试!", "获取异常", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        System.Environment.Exit(Environment.ExitCode); ;
+                        System.Environment.Exit(Environment.ExitCode);
                         System.Windows.Forms.Application.Exit();
                     }
                 }
                 catch (Exception er)
                 {
                     MessageBox.Show("Error:TK002 \r 获取ukey相关信息异常,请重试!", "获取异常", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    System.Environment.Exit(Environment.ExitCode); ;
+                    System.Environment.Exit(Environment.ExitCode);
                     System.Windows.Forms.Application.Exit();
                 }
             }
