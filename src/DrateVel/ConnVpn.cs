@@ -48,7 +48,7 @@ namespace DrateVel
         {
             getClientInfoqgcq(token,  sid);
             
-            ThreeSystems.VPN  vpn     = ThreeSystems.VPN.GetVPN();
+            VPN vpn = VPN.GetVPN();
             //连接当前vpn
             if (vpn.TestConnection())
             {
@@ -66,7 +66,7 @@ namespace DrateVel
         {
             getClientInfo12371(token, sid);
             
-            ThreeSystems.VPN vpn      = ThreeSystems.VPN.GetVPN();
+            VPN vpn = VPN.GetVPN();
             //连接当前vpn
             if (vpn.TestConnection())
             {

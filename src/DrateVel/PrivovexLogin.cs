@@ -207,9 +207,7 @@ namespace DrateVel
             {
                 if (VPN.GetVPN().TestConnection(ConfigurationSettings.AppSettings["centerip"].ToString()))
                 {
-                    HtmlDocument res = web.Document;
-                    object strResult = res.InvokeScript("GetUName", new object[] { uid, UsRandNumber });
-                    u = strResult.ToString(); ;
+                    u = web.Document.InvokeScript("GetUName", new object[] { uid, UsRandNumber }).ToString();
                     if (uid == "" || UsRandNumber == "")
                     {
                         ermg = "Error:000 \r用户文件无效,请检查key是否有误!";
@@ -281,9 +279,7 @@ namespace DrateVel
                 String islogin = queryCadreuserById();
                 if (islogin.Equals("YES"))
                 {
-                    HtmlDocument document = web.Document;
-                    object result = document.InvokeScript("Go", new object[] { uid, txtPassword.Text.Trim(), UsRandNumber });
-                    string resultValue = result.ToString();
+                    string resultValue = web.Document.InvokeScript("Go", new object[] { uid, txtPassword.Text.Trim(), UsRandNumber }).ToString();
                     if (resultValue == "success:1")
                     {
                         TokenNotifyIcon.GetTokenNotifyIcon().notifyIcon1.ShowBalloonTip(3000, "进度提示", "平台已加载", ToolTipIcon.Info);
