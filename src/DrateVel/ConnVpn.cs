@@ -84,12 +84,12 @@ namespace DrateVel
         {
             if (VPN.GetVPN().TestConnection(ConfigurationSettings.AppSettings["centerip"].ToString()))
                 {
-                    ClientWebService pm = new ClientWebService();
+                    ClientWebService server = new ClientWebService();
                    
                     try
                     {
                         
-                        string vm = pm.getClientInfoDJY(token, sid);
+                        string vm = server.getClientInfoDJY(token, sid);
                         if (vm != "")
                         {
                             string[] sArray = vm.Split(',');

@@ -407,7 +407,7 @@ namespace DrateVel
         /// <returns></returns>
         public string getUSBKEY()
         {
-            string randcode = "";
+            string keycode = "";
             StreamReader f2 = null;
             DriveInfo[] s = DriveInfo.GetDrives();
             foreach (DriveInfo drive in s)
@@ -420,13 +420,13 @@ namespace DrateVel
                         f2 = new StreamReader(fileUrl);
                         while (!f2.EndOfStream)
                         {
-                            randcode = f2.ReadLine().Trim();
+                            keycode = f2.ReadLine().Trim();
                         }
                         f2.Close();
                     }
                 }
             }
-            return FileEncrypt.DecryptDES(randcode, "<DES_KEY_C>");
+            return FileEncrypt.DecryptDES(keycode, "<DES_KEY_C>");
         }
 
         /// <summary>
